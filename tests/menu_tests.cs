@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -228,7 +229,13 @@ public class menu_tests
     [Fact]
     public void shield_choice_focuses_one_shield()
     {
+        PlayerPrefs.SetInt("shield_1", 3);
         menu_scene.Build();
+        typeof(main_menu).GetField("is_shield_selection", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(menu_scene.menu, true);
+        string lines = Run("1280x800");
+        Assert.Contains("Label customStyles[9] \"3\"", lines);
+        Assert.Equal(4, Count(lines, "Button buy_btn"));
+        Assert.Equal(1, Count(lines, "Button select_btn"));
         Run("set_btn_display:2");
         GUIStyle[] shields = menu_scene.menu.shield_btn;
         for (int i = 0; i < 5; i++)
