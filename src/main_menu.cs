@@ -456,7 +456,7 @@ public class main_menu : MonoBehaviour {
             {
                 // Mission i opens once more than i*10 levels are unlocked. With levels_unlocked =
                 // 11, missions 0 and 1 are open and mission 2 is locked.
-                if (levels_unlocked > ((int)(i * 10)))
+                if (levels_unlocked > i * 10)
                 {
                     if (GUI.Button(mission_selection_btnR[i], "", mission_selection_btn[i]))
                     {
@@ -506,7 +506,7 @@ public class main_menu : MonoBehaviour {
                         Camera.main.SendMessage("Click");
                         // The chosen level number is handed to the game before the store screen
                         // takes over drawing.
-                        GameManager.level_no = (int)max_level;
+                        GameManager.level_no = max_level;
                         store_script.is_store_selected = true;
                     }
                     GUI.Label(level_btnR[i], i.ToString(), skin.customStyles[2]);
@@ -619,8 +619,7 @@ public class main_menu : MonoBehaviour {
 
     IEnumerator load_level()
     {
-        AsyncOperation async = Application.LoadLevelAsync("1");
-        yield return async;
+        yield return Application.LoadLevelAsync("1");
     }
 
     public void get_shield_count_array()
