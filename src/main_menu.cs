@@ -277,7 +277,7 @@ public class main_menu : MonoBehaviour {
         // hidden until the reward message is closed.
         if (!is_level_selection && !is_quit_dia && !is_mission_selection && !is_store_prompt && !is_setting &&!isWatched)
         {
-            GUI.DrawTexture(new Rect(0, 0,1280,800), bg);
+            GUI.DrawTexture(new Rect(0, 0, native_width, native_height), bg);
 
             GUI.DrawTexture(title_R, title);
             if (GUI.Button(play_btnR, "", play_btn))
@@ -337,7 +337,7 @@ public class main_menu : MonoBehaviour {
         }
         else if (isWatched)
         {
-            GUI.DrawTexture(new Rect(0, 0, 1280, 800), bg);
+            GUI.DrawTexture(new Rect(0, 0, native_width, native_height), bg);
 
             GUI.DrawTexture(title_R, title);
             if (isWatched)
@@ -358,7 +358,7 @@ public class main_menu : MonoBehaviour {
         // dialog can draw over whichever screen is open.
         if (is_setting)
         {
-            GUI.DrawTexture(new Rect(0, 0, 1280, 800), bg);
+            GUI.DrawTexture(new Rect(0, 0, native_width, native_height), bg);
             GUI.DrawTexture(settings_bgR, settings_bg);
 
             if (GUI.Button(soundR, "", sound_btn))
@@ -451,7 +451,7 @@ public class main_menu : MonoBehaviour {
 
         if (is_mission_selection)
         {
-            GUI.DrawTexture(new Rect(0, 0, 1280, 800), mission_selection_bg);
+            GUI.DrawTexture(new Rect(0, 0, native_width, native_height), mission_selection_bg);
             for (int i = 0; i < mission_selection_btnR.Length; i++)
             {
                 // Mission i opens once more than i*10 levels are unlocked. With levels_unlocked =
@@ -488,7 +488,7 @@ public class main_menu : MonoBehaviour {
 
         if (is_level_selection)
         {
-            GUI.DrawTexture(new Rect(0, 0, 1280, 800), level_selection_bg);
+            GUI.DrawTexture(new Rect(0, 0, native_width, native_height), level_selection_bg);
 
             // Each mission covers ten levels starting at 1 + mission*10. Mission 2 shows levels 21
             // to 30, and max_level rises by one per button.
@@ -531,7 +531,7 @@ public class main_menu : MonoBehaviour {
 
         if (is_shield_selection)
         {
-            GUI.DrawTexture(new Rect(0, 0, 1280, 800), bg);
+            GUI.DrawTexture(new Rect(0, 0, native_width, native_height), bg);
             for (int i = 0; i < shield_count_array.Length; i++)
             {
                 if (GUI.Button(shield_btnR[i],"", shield_btn[i]))
@@ -579,7 +579,7 @@ public class main_menu : MonoBehaviour {
 
         if (is_store_prompt)
         {
-            GUI.DrawTexture(new Rect(0, 0, 1280, 800), bg);
+            GUI.DrawTexture(new Rect(0, 0, native_width, native_height), bg);
 
             GUI.DrawTexture(store_prompt_bgR, store_propmt_bg);
             if (GUI.Button(yes_btnR,"", yes_btn))
