@@ -40,7 +40,7 @@ public class main_menu : MonoBehaviour {
         }
     }
 
-    private void isUnityAvailable()
+    private void notifyLoadingGameplay()
     {
         if (AdsManager.Instance)
         {
@@ -84,7 +84,7 @@ public class main_menu : MonoBehaviour {
         {
             ads_obj = GameObject.FindGameObjectWithTag("ads_obj");
         }
-        isUnityAvailable();
+        notifyLoadingGameplay();
         // The screen is kept awake for as long as the menu runs.
         Screen.sleepTimeout = SleepTimeout.NeverSleep;
 	}
@@ -245,7 +245,7 @@ public class main_menu : MonoBehaviour {
         }
         // This runs every frame, so the ads manager gets OnLoadingGameplay repeatedly while the
         // menu is active.
-        isUnityAvailable();
+        notifyLoadingGameplay();
        
     }
 
