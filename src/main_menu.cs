@@ -219,7 +219,7 @@ public class main_menu : MonoBehaviour {
 
     // Update is called once per frame
     bool isWatched;
-    bool isrewardVidooComplete;
+    bool isRewardVideoComplete;
 
     void Update()
     {
@@ -597,7 +597,7 @@ public class main_menu : MonoBehaviour {
             }
         }
         // This message is drawn after all panels, so it sits on top of whatever is open.
-        if (isrewardVidooComplete)
+        if (isRewardVideoComplete)
         {
             GUI.DrawTexture(congrats_barR, congrats_bar);
             GUI.Label(new Rect(700, 200.5f, 0, 0), "Congratulations!!!", skin.customStyles[17]);
@@ -605,7 +605,7 @@ public class main_menu : MonoBehaviour {
             if (GUI.Button(rewardedclose_btnR, "", rewardedclose_btn))
             {
                 Debug.Log("Rewarded close");
-                isrewardVidooComplete = false;
+                isRewardVideoComplete = false;
                 isWatched = false;
             }
         }
@@ -693,7 +693,7 @@ public class main_menu : MonoBehaviour {
     public void Finished()
     {
         PlayerPrefs.SetInt("total_coins", PlayerPrefs.GetInt("total_coins", 0) + 100);
-        isrewardVidooComplete = true;
+        isRewardVideoComplete = true;
         isWatched = true;
     }
 
